@@ -1,0 +1,12 @@
+/// <summary>
+/// Actions a rhythm beat can trigger.
+/// </summary>
+public enum rythmEffect
+{
+    Move,
+    Shoot,
+    Shield,
+    Rocket,
+    Dash,
+    
+}
