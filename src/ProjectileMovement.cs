@@ -34,7 +34,8 @@ public class ProjectileMovement : MonoBehaviour
 			GameObject target;
 
 			GameObject[] aktEnemies = GameObject.FindGameObjectsWithTag("Enemy");
-			dist = (aktEnemies[0].transform.position - transform.position).magnitude;
+			// Only enemies inside xMin..xMax are candidates, so none is taken before the loop.
+			dist = float.MaxValue;
 			target = aktEnemies[0];
 			foreach (GameObject enemy in aktEnemies)
 			{
