@@ -15,7 +15,7 @@ namespace UnityEngine
         public static implicit operator bool(Object o) =>
             o is not null && !(o is GameObject g ? g.destroyed : o is Component c && c.gameObject.destroyed);
 
-        // Removed at the end of the frame; until then still updated if already in the frame's list.
+        // From now on it is not found, updated or touched, and converts to false; removed at the end of the frame.
         public static void Destroy(GameObject obj) => obj.destroyed = true;
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) =>
