@@ -91,12 +91,12 @@ public static class Level
         manager.textDuration = 1f;
         manager.text1 = Sprite("Rating1", 10f, 0f); manager.text2 = Sprite("Rating2", 11f, 0f);
         manager.text3 = Sprite("Rating3", 12f, 0f); manager.text4 = Sprite("Rating4", 13f, 0f);
-        // Notes are (lane, tact counted from 1, sixteenth).
-        Rythm move = Pattern("Move", rythmEffect.Move, 4, 0.2f, 1, 1, 0, 1, 3, 0);
-        Rythm shoot = Pattern("Shoot", rythmEffect.Shoot, 1, 1f, 2, 1, 0, 2, 1, 8);
-        Rythm rocketPattern = Pattern("Rocket", rythmEffect.Rocket, 2, 1f, 3, 1, 4);
-        Rythm shield = Pattern("ShieldPattern", rythmEffect.Shield, 2, 1f, 4, 2, 0);
-        Rythm dash = Pattern("Dash", rythmEffect.Dash, 2, 1f, 4, 1, 8);
+        // Notes are (lane, tact counted from 0, sixteenth).
+        Rythm move = Pattern("Move", rythmEffect.Move, 4, 0.2f, 1, 0, 0, 1, 2, 0);
+        Rythm shoot = Pattern("Shoot", rythmEffect.Shoot, 1, 1f, 2, 0, 0, 2, 0, 8);
+        Rythm rocketPattern = Pattern("Rocket", rythmEffect.Rocket, 2, 1f, 3, 0, 4);
+        Rythm shield = Pattern("ShieldPattern", rythmEffect.Shield, 2, 1f, 4, 1, 0);
+        Rythm dash = Pattern("Dash", rythmEffect.Dash, 2, 1f, 4, 0, 8);
         manager.rythms = new List<Rythm> { move, shoot };
         RythmActivator activator = Thing("RythmActivator", 0f, 0f).AddComponent<RythmActivator>();
         activator.fireRythm = shoot; activator.rocketRythm = rocketPattern; activator.shieldRythm = shield; activator.dashRythm = dash;

@@ -163,7 +163,7 @@ public class RythmManager : MonoBehaviour
 			// iterate through all possible notes
 			foreach(Note note in rtm.notes) {
 				// is it one of the tacts that we want to care about?
-				if(currentTact % rtm.tacts == note.tact - 1) {
+				if(currentTact % rtm.tacts == note.tact) {
 					// is it the right time? the tact counter from above tells us the 1/16
 					if(currentSixteenth == note.sixteenth) {
 						// Many frames fall in the same sixteenth; done limits this to one spawn
