@@ -198,6 +198,8 @@ public class Ship : MonoBehaviour
                 {
                     shieldCount -= 1f;
                     if (shieldCount<0) shieldCount = 0;
+                    // With the last shield gone, the next one starts its duration afresh.
+                    if (shieldCount == 0) shieldTimer = 0f;
                 }
                 
                 else

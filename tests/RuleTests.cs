@@ -63,13 +63,20 @@ public class RuleTests : LevelTest
     [Fact]
     public void ShieldTakesAnEnemyHitInsteadOfHealth()
     {
+        ship.shields = 2f;
         Play("1 ShieldButton");
+        Play("170");
         GameObject enemy = Enemy("WaveEnemy");
         enemy.transform.position = ship.transform.position;
         Play("1");
         Assert.False(enemy);
         Assert.Equal(0f, ship.shieldCount);
         Assert.Equal(3, ship.health);
+
+        // A shield raised after the last one was taken late in its duration lasts a whole one.
+        Play("1 ShieldButton");
+        Play("60");
+        Assert.Equal(1f, ship.shieldCount);
     }
 
     [Fact]
