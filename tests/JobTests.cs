@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
@@ -277,8 +278,18 @@ public class JobTests : LevelTest
     [Fact]
     public void SectionsMarkTheFuelGaugeFromItsRightEdge()
     {
+        float[] marks = { -9f, -10f, -11f, -12f };
+        float[] Marks() => Drawn("SectionMark").Select(l => float.Parse(l.Split('(', ',')[2])).ToArray();
         Play("1");
-        Assert.Equal(new[] { -9f, -10f, -11f, -12f }, Drawn("SectionMark").Select(l => float.Parse(l.Split('(', ',')[2])));
+        Assert.Equal(marks, Marks());
+
+        // Anchored elsewhere on its canvas, the gauge is still where it is drawn, and so are its marks.
+        Slider fuel = ship.GetComponent<SliderDisplay>().Fuel;
+        fuel.GetComponent<RectTransform>().anchoredPosition = new Vector2(40f, 30f);
+        Sections again = fuel.gameObject.AddComponent<Sections>();
+        again.Slider = fuel; again.Section = fuel.GetComponent<Sections>().Section; again.Count = 4;
+        Play("1");
+        Assert.Equal(marks.Concat(marks), Marks());
     }
 
     [Fact]
