@@ -25,7 +25,7 @@ public class Thruster : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        //fÃ¼hrt im Fixed Time Intervall dieses Script aus
+        //führt im Fixed Time Intervall dieses Script aus
         timer = timer + Time.deltaTime;
         // Timer resets to zero instead of subtracting frametime, so leftover time is dropped and
         // frames run slightly slow.
