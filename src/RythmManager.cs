@@ -104,12 +104,11 @@ public class RythmManager : MonoBehaviour
 	void Update()
 	{
 		// Time intervals
-		float beatLength = tempo;
-		float tactLength = tempo / 4; // 1/4
+		float tactsPerMinute = tempo / 4;
 
-		// tactLength is a quarter of tempo, so one tact lasts 240 / tempo seconds; at 120 that is
-		// 2 s, and a sixteenth is 0.125 s.
-		float intervallTime = 60.0f/tactLength;
+		// tactsPerMinute is a quarter of tempo, so one tact lasts 240 / tempo seconds; at 120 that
+		// is 2 s, and a sixteenth is 0.125 s.
+		float intervallTime = 60.0f/tactsPerMinute;
 
 		// Manage time
 		tactTimer += Time.deltaTime;

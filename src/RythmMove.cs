@@ -16,14 +16,13 @@ public class RythmMove : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        float quarterTempo = myManager.tempo;
-        float sixteenthTempo = myManager.tempo / 4;
-        // tempo is quarter notes per minute. At 120 BPM the sixteenth tempo is 30, giving 2
+        float tactsPerMinute = myManager.tempo / 4;
+        // tempo is quarter notes per minute. At 120 BPM that is 30 tacts a minute, giving 2
         // seconds, so one tact is crossed every 2 seconds.
-        float secondsPerSixteenth = 60 / sixteenthTempo;
-        float factor = myManager.unitsPerTact / secondsPerSixteenth;
+        float secondsPerTact = 60 / tactsPerMinute;
+        float unitsPerSecond = myManager.unitsPerTact / secondsPerTact;
 
-        transform.Translate(0, -(factor * Time.deltaTime), 0);
+        transform.Translate(0, -(unitsPerSecond * Time.deltaTime), 0);
         // Measured from the spawn point, so the note triggers after travelling length units
         // whatever its start height.
         if ((Mathf.Abs(transform.position.y - start.y) >= myManager.length))
