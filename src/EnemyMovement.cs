@@ -154,11 +154,10 @@ public class EnemyMovement : MonoBehaviour
 
 
                 //Convert to radians and subtract previous time value
-                float deg2Rad = 2 * Mathf.PI / 360;
-                transBasePhase *= deg2Rad;
-                transModPhase *= deg2Rad;
-                longBasePhase *= deg2Rad;
-                longModPhase *= deg2Rad;
+                transBasePhase *= Mathf.Deg2Rad;
+                transModPhase *= Mathf.Deg2Rad;
+                longBasePhase *= Mathf.Deg2Rad;
+                longModPhase *= Mathf.Deg2Rad;
 
 				
 				// Each axis is a base sine plus a modulation sine, amplitude, frequency in Hz and
