@@ -29,7 +29,7 @@ public class ProjectileMovement : MonoBehaviour
 	{
 		if (powerUpMagnetIsActive && GameObject.FindGameObjectsWithTag("Enemy").Length > 0)
 		{
-			float tmp;
+			float enemyDist;
 			float dist;
 			GameObject target;
 
@@ -45,10 +45,10 @@ public class ProjectileMovement : MonoBehaviour
 				}
 				else
 				{
-					tmp = (enemy.transform.position - transform.position).magnitude;
-					if (tmp < dist)
+					enemyDist = (enemy.transform.position - transform.position).magnitude;
+					if (enemyDist < dist)
 					{
-						dist = tmp;
+						dist = enemyDist;
 						target = enemy;
 					}
 				}
